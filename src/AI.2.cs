@@ -8,7 +8,7 @@ namespace garmenex
     /// Geometry and route-finding helpers that characters use to get around walls. The sight tests
     /// read the walls from TheGame.instance.level.
     /// </summary>
-    public static class AI
+    public static partial class AI
     {
         public static bool DoSegmentsIntersect(Vector2 v1, Vector2 v2, Vector2 u1, Vector2 u2)
         {
@@ -23,7 +23,7 @@ namespace garmenex
             bool uSegEnclosesVSeg = false;
             //CASE 1
             //1. find if two straights are not parallel
-            if (normalVector == normalVectoru) // only then make deeper analysis
+            if (normalVector.X * normalVectoru.Y != normalVector.Y * normalVectoru.X) // only then make deeper analysis
             {
             }
             else
@@ -35,11 +35,11 @@ namespace garmenex
             {
                 //2. and if are not parallel, find if (v1,v2) encloses (u1,u2) or vice versa ((u1,u2) encloses (v1,v2))
                 // ! - might be impossible in case they are parallel
-                if (((u1.X - v1.X) * (u2.X - v1.X) < 0) || ((u1.X - v2.X) * (u2.X - v2.X) < 0))
+                if (((u1.X - v1.X) * (u2.X - v1.X) <= 0) || ((u1.X - v2.X) * (u2.X - v2.X) <= 0))
                 {
                     vSegEnclosesUSeg = true;
                 }
-                if (((v1.X - u1.X) * (v2.X - u1.X) < 0) || ((v1.X - u2.X) * (v2.X - u2.X) < 0))
+                if (((v1.X - u1.X) * (v2.X - u1.X) <= 0) || ((v1.X - u2.X) * (v2.X - u2.X) <= 0))
                 {
                     uSegEnclosesVSeg = true;
                 }
@@ -48,18 +48,11 @@ namespace garmenex
                 {
                     return false;
                 }
-                else
-                    return true;
             }
             //CASE 2 // also might be case 4
             //3. finding straights' a and b
             if (!AreStraightsPararell) //if they are parallel +there is no intersections
             {
-                if (u1.X == u2.X) // if they both are "vertical lines" 
-                {
-                    // ! in this case intersectionPoint.X = u1.X; u2.X + but we dont care abt intersection point, we should just note that they intersect
-                    return true;
-                }
                 // finding a and b (wyznaczanie a i b)
                 double vb = -(v1.X * (v2.Y - v1.Y) / (v2.X - v1.X) - v1.Y);
                 double va = (v2.Y - v1.Y) / (v2.X - v1.X);
@@ -71,13 +64,13 @@ namespace garmenex
                 double intersectionX;
                 double intersectionY;
 
-                if (double.IsNaN(va))
+                if (double.IsInfinity(va))
                 {
                     intersectionX = v1.X;
                     intersectionY = ua * v1.X + ub;
                     intersectionPoint = new Vector2((float)intersectionX, (float)intersectionY);
                 }
-                else if (double.IsNaN(ua))
+                else if (double.IsInfinity(ua))
                 {
                     intersectionX = u1.X;
                     intersectionY = va * u1.X + vb;
@@ -258,38 +251,6 @@ namespace garmenex
 		}
 
         /// <summary>
-        /// Tests all 25 pairs of points: the position plus four box corners of each object. It
-        /// returns false as soon as any wall crosses any pair.
-        /// </summary>
-        public static bool NoSegmentCollision (GameObject o1, GameObject o2)
-        {
-
-            List<Vector2> collisionBoxesObj1 = new List<Vector2> { o1.position, o1.CollisionBoxLeftTop, o1.CollisionBoxRightTop, o1.CollisionBoxLeftBottom, o1.CollisionBoxRightBottom };
-            List<Vector2> collisionBoxesObj2 = new List<Vector2> { o2.position, o2.CollisionBoxLeftTop, o2.CollisionBoxRightTop, o2.CollisionBoxLeftBottom, o2.CollisionBoxRightBottom };
-
-            //each point must see the other, so the character "sees" that spot and can get there directly
-            foreach(Vector2 collisionBoxObjectAPoint in collisionBoxesObj1)
-			{
-				foreach(Vector2 collisionBoxObjectBPoint in collisionBoxesObj2)
-				{
-                    foreach(Wall wall in TheGame.instance.level.wallList)
-					{
-                        Vector2 wallStart = new Vector2(wall.position.X, wall.position.Y);
-                        Vector2 wallEnd = new Vector2(wall.position.X, wall.position.Y);
-                        Matrix rotationMatrix2 = Matrix.CreateRotationZ(-wall.rotation);
-                        wallStart = Vector2.Transform(wallStart, rotationMatrix2);
-                        if (AI.DoSegmentsIntersect(wallStart, wallEnd, collisionBoxObjectAPoint, collisionBoxObjectBPoint))
-                        {
-                            return false; //intersect - there is a wall between them
-                        }
-					}
-				}
-			}
-
-            return true; // wall didnt intersect any point of object between two point of second object - one can see another
-        }
-
-        /// <summary>
         /// The same wall test for a single pair of points.
         /// </summary>
         public static bool NoSegmentCollision(Vector2 o1, Vector2 o2)
@@ -298,7 +259,7 @@ namespace garmenex
                 foreach (Wall wall in TheGame.instance.level.wallList)
 				{
 		            Vector2 wallStart = new Vector2(wall.position.X, wall.position.Y);
-                    Vector2 wallEnd = new Vector2(wall.position.X, wall.position.Y);
+                    Vector2 wallEnd = wall.position + (wall.ifX ? new Vector2(wall.length, 0) : new Vector2(0, wall.length));
                     Matrix rotationMatrix2 = Matrix.CreateRotationZ(-wall.rotation);
                     wallStart = Vector2.Transform(wallStart, rotationMatrix2);
                     if (AI.DoSegmentsIntersect(wallStart, wallEnd, o1, o2))

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 
 namespace garmenex
 {
-    public class AI
+    public static partial class AI
     {
         /// <summary>
         /// Twice the signed area of triangle x, y, z. The sign tells which side of line x→y the

@@ -309,6 +309,21 @@ namespace garmenex
         }
 
         /// <summary>
+        /// Swaps a dead enemy for a zombie of the given kind at the same spot, on the player's side.
+        /// </summary>
+        public void RiseAsZombie(string kind)
+        {
+            TheGame.instance.characters.Remove(this);
+            Zombie zombie = new Zombie(kind, 1);
+            zombie.position = position;
+            zombie.movementSpeed = 100;
+            zombie.movementSpeedMax = 100;
+            TheGame.instance.characters.Add(zombie);
+            TheGame.instance.zombies.Add(zombie);
+            TheGame.instance.Content.Load<Microsoft.Xna.Framework.Audio.SoundEffect>("Sounds/infest").Play(TheGame.instance.SoundVolume, 0, 0);
+        }
+
+        /// <summary>
         /// Each character opens and closes its own sprite batch, and the hp bar draws after End.
         /// </summary>
         public override void Draw()

@@ -308,6 +308,7 @@ namespace garmenex
                     this.ifDefendCommand = false;
                     this.ifStopCommand = false;
                 }
+                Move(SetDirection(time));
                 Attack();
                 base.Update(time);
             }

@@ -143,14 +143,7 @@ namespace garmenex
             {
                 TheGame.instance.levelScore += 250;
                 TheGame.instance.soldiers.Remove(this);
-                TheGame.instance.characters.Remove(this);
-                Zombie zombie = new Zombie("Soldier", 1);
-                zombie.position = position;
-                zombie.movementSpeed = 100;
-                zombie.movementSpeedMax = 100;
-                TheGame.instance.characters.Add(zombie);
-                TheGame.instance.zombies.Add(zombie);
-                TheGame.instance.Content.Load<Microsoft.Xna.Framework.Audio.SoundEffect>("Sounds/infest").Play(TheGame.instance.SoundVolume, 0, 0);
+                RiseAsZombie("Soldier");
             }
 
             base.Update(time);
