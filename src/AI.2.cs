@@ -251,7 +251,7 @@ namespace garmenex
 		}
 
         /// <summary>
-        /// The same wall test for a single pair of points.
+        /// The wall test for a single pair of points: false when a wall of the level lies across them.
         /// </summary>
         public static bool NoSegmentCollision(Vector2 o1, Vector2 o2)
         {
