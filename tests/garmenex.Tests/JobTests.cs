@@ -71,6 +71,9 @@ namespace garmenex.Tests
                 }
                 Assert.True(steps < 900);
                 Assert.True(zombie.position.X > 524);
+                Character target = zombie.objectToAttack;
+                Play.Steps(game, 20);
+                Assert.True(target.hpLeft < target.hpMax);
 
                 Play.Steps(game, 1, Keys.D);
                 Play.Steps(game, 600);
