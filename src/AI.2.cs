@@ -230,15 +230,16 @@ namespace garmenex
             }
 
 
-            // A node is added only while it cannot see the end node. The first node that can see
-            // it is left out, and the end node is appended. For example, start S whose parent A
-            // sees end E gives [E, S, E].
+            // The walk adds each node from the start up to and including the first one that can
+            // see the end node, then appends the end node. For example, start S whose parent A
+            // sees end E gives [E, S, A, E], and a start that sees E itself gives [E, S, E].
             Node next = nodes[iStart];
             while(next != nodes[iEnd])
             {
                 if (AI.NoSegmentCollision(next.position, nodes[iEnd].position))
                 {
                     //write it down in the whole path
+                    shortestPath.Add(next.position);
                     break;
                 }
                 shortestPath.Add(next.position);

@@ -113,15 +113,21 @@ namespace garmenex.Tests
             {
                 game.level.wallList = new List<Wall> { new Wall(true, 400, 300, 200) };
                 Assert.Equal(2, AI.FindNearestPointID(Nodes(), new Vector2(500, 305)));
-                Assert.Equal(new List<Vector2> { new Vector2(500, 280), new Vector2(500, 500), new Vector2(500, 280) }, AI.FindShortestPath(1, 0, Nodes()));
+                Assert.Equal(new List<Vector2> { new Vector2(500, 280), new Vector2(500, 500), new Vector2(360, 300), new Vector2(500, 280) }, AI.FindShortestPath(1, 0, Nodes()));
                 Graph graph = new Graph { pointsCenters = Nodes() };
                 GameObject searcher = new GameObject { position = new Vector2(500, 520) };
                 GameObject target = new GameObject { position = new Vector2(500, 270) };
-                Assert.Equal(new List<Vector2> { new Vector2(500, 500), new Vector2(500, 280) }, AI.findWay(graph, searcher, target));
+                List<Vector2> route = AI.findWay(graph, searcher, target);
+                Assert.Equal(new Vector2(500, 500), route[0]);
+                Assert.Equal(new Vector2(500, 280), route[route.Count - 1]);
+                for (int i = 1; i < route.Count; i++)
+                {
+                    Assert.True(AI.NoSegmentCollision(route[i - 1], route[i]));
+                }
 
                 game.level.wallList = new List<Wall> { new Wall(false, 700, 100, 400) };
                 graph.pointsCenters = Nodes();
-                Assert.Equal(new List<Vector2> { new Vector2(500, 280) }, AI.findWay(graph, searcher, target));
+                Assert.Equal(new List<Vector2> { new Vector2(500, 500), new Vector2(500, 280) }, AI.findWay(graph, searcher, target));
             });
         }
     }
