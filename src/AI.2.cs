@@ -262,7 +262,7 @@ namespace garmenex
 		            Vector2 wallStart = new Vector2(wall.position.X, wall.position.Y);
                     Vector2 wallEnd = wall.position + (wall.ifX ? new Vector2(wall.length, 0) : new Vector2(0, wall.length));
                     Matrix rotationMatrix2 = Matrix.CreateRotationZ(-wall.rotation);
-                    wallStart = Vector2.Transform(wallStart, rotationMatrix2);
+                    wallEnd = wallStart + Vector2.Transform(wallEnd - wallStart, rotationMatrix2);
                     if (AI.DoSegmentsIntersect(wallStart, wallEnd, o1, o2))
                     {
                         return false; //intersect - there is a wall between them

@@ -75,9 +75,9 @@ namespace garmenex
 
                 if (wasHit)
                 {
-                    // Speed scales by remaining health, e.g. 6 of 8 hp turns speed 100 into 75.
-                    // Regenerate later recomputes it from movementSpeedMax.
-                    movementSpeed *= (float)hpLeft / (float)hpMax;
+                    // Speed scales movementSpeedMax by remaining health, e.g. 6 of 8 hp turns 100
+                    // into 75, however many hits came before. Regenerate recomputes it the same way.
+                    movementSpeed = movementSpeedMax * (float)hpLeft / (float)hpMax;
                     
                     wasHit = false;
                     Blood blood = new Blood();

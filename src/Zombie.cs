@@ -155,7 +155,7 @@ namespace garmenex
                 else
                 {
                     this.objectWayFoundTo = null;
-                    return position;
+                    return Vector2.Zero;
                 }
             }
             return movementDirection;

@@ -152,6 +152,10 @@ namespace garmenex.Tests
                 zombie.Bleed();
                 Assert.Equal(2, game.blood.Count);
                 Assert.Equal(80, zombie.movementSpeed);
+                zombie.hpLeft = 3;
+                zombie.wasHit = true;
+                zombie.Bleed();
+                Assert.Equal(60, zombie.movementSpeed);
             });
         }
 
