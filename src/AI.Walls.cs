@@ -18,7 +18,7 @@ namespace garmenex
             Vector2 edgeVectoru = new Vector2(u2.X - u1.X, u2.Y - u1.Y); //wektor z u1 do u2
             Vector2 normalVectoru = new Vector2(edgeVectoru.Y, -edgeVectoru.X);
 
-            bool AreStraightsPararell = false;
+            bool areLinesParallel = false;
             bool vSegEnclosesUSeg = false;
             bool uSegEnclosesVSeg = false;
             //CASE 1
@@ -28,10 +28,10 @@ namespace garmenex
             }
             else
             {
-                AreStraightsPararell = true;
+                areLinesParallel = true;
             }
 
-            if (!AreStraightsPararell)
+            if (!areLinesParallel)
             {
                 //2. and if are not parallel, find if (v1,v2) encloses (u1,u2) or vice versa ((u1,u2) encloses (v1,v2))
                 // ! - might be impossible in case they are parallel
@@ -51,7 +51,7 @@ namespace garmenex
             }
             //CASE 2 // also might be case 4
             //3. finding straights' a and b
-            if (!AreStraightsPararell) //if they are parallel +there is no intersections
+            if (!areLinesParallel) //if they are parallel +there is no intersections
             {
                 // finding a and b (wyznaczanie a i b)
                 double vb = -(v1.X * (v2.Y - v1.Y) / (v2.X - v1.X) - v1.Y);
@@ -110,10 +110,10 @@ namespace garmenex
         /// either order. For example, 5 against 8 and 2 gives (8-5)*(2-5) = -9, so true. A value
         /// equal to an end gives 0, also true.
         /// </summary>
-        public static bool isIntersectionPointWithinSegment(double intersWord, double u1Word, double u2Word)
+        public static bool isIntersectionPointWithinSegment(double coordinate, double segmentStart, double segmentEnd)
         {
 
-            if ((u1Word - intersWord) * (u2Word - intersWord) <= 0)
+            if ((segmentStart - coordinate) * (segmentEnd - coordinate) <= 0)
             {
                 return true; 
             }
@@ -174,10 +174,6 @@ namespace garmenex
             shortestPath.Add(nodes[iEnd].position);
 
 
-            //Finding ID of target
-            List<Node> nodesWithTargetOnly = nodes;
-            List<Node> nodesWithStartPointOnly = new List<Node>();
-
             //adding neighbours to every node that it can see
 			foreach (Node node in nodes) 
 			{
@@ -193,7 +189,6 @@ namespace garmenex
 			}
 
             List<Node> temporaryList = new List<Node>();
-            List<Node> nodesVisited = new List<Node>();
 
             temporaryList.Add(nodes[iEnd]);
             nodes[iEnd].distance = 0;
@@ -204,27 +199,26 @@ namespace garmenex
 				//owing to it being in singular format, we'll pick up first available order
                 Node current = temporaryList.First();
                 temporaryList.Remove(current);
-                nodesVisited.Add(current);
 
                 //find neighbours
-                foreach (Node myParent in current.neighbours) 
+                foreach (Node neighbour in current.neighbours) 
 				{
 					//defining distance to neighbour
-                    float newDistance = current.distance + (current.position - myParent.position).Length();
+                    float newDistance = current.distance + (current.position - neighbour.position).Length();
 
 					//add to the queue only if he's cheaper than current (we can add only empty distance nodes as they're placed last in the temporary) 
-					if (myParent.distance > newDistance)
+					if (neighbour.distance > newDistance)
 					{
 						// A node still at 3000 has never been queued, so there is nothing to
 						// remove. Any other node is removed before being added again, so it
 						// appears in the queue only once.
-						if (myParent.distance != 3000)
+						if (neighbour.distance != 3000)
 						{
-							temporaryList.Remove(myParent);
+							temporaryList.Remove(neighbour);
 						}
-						myParent.distance = newDistance;
-						myParent.parent = current;
-						temporaryList.Add(myParent);
+						neighbour.distance = newDistance;
+						neighbour.parent = current;
+						temporaryList.Add(neighbour);
 					}
                 }
             }
@@ -259,10 +253,10 @@ namespace garmenex
             //each point must see the other, so the character "sees" that spot and can get there directly
                 foreach (Wall wall in TheGame.instance.level.wallList)
 				{
-		            Vector2 wallStart = new Vector2(wall.position.X, wall.position.Y);
+		            Vector2 wallStart = wall.position;
                     Vector2 wallEnd = wall.position + (wall.ifX ? new Vector2(wall.length, 0) : new Vector2(0, wall.length));
-                    Matrix rotationMatrix2 = Matrix.CreateRotationZ(-wall.rotation);
-                    wallEnd = wallStart + Vector2.Transform(wallEnd - wallStart, rotationMatrix2);
+                    Matrix rotationMatrix = Matrix.CreateRotationZ(-wall.rotation);
+                    wallEnd = wallStart + Vector2.Transform(wallEnd - wallStart, rotationMatrix);
                     if (AI.DoSegmentsIntersect(wallStart, wallEnd, o1, o2))
                     {
                         return false; //intersect - there is a wall between them

@@ -31,10 +31,10 @@ namespace garmenex
             {
                 // For other objects the four lines start exactly at the four corners of object1's
                 // collision box.
-                o1CollisionBoxLeftTop = (object1.position + object1.CollisionBoxLeftTop + ((new Vector2(1f, 1f)) * 0));
-                o1CollisionBoxRightTop = (object1.position + new Vector2(object1.CollisionBoxRightBottom.X, object1.CollisionBoxLeftTop.Y) + ((new Vector2(-1f, 1f)) * 0));
-                o1CollisionBoxLeftBottom = (object1.position+ new Vector2(object1.CollisionBoxLeftTop.X, object1.CollisionBoxRightBottom.Y) + ((new Vector2(1f, -1f)) * 0));
-                o1CollisionBoxRightBottom = (object1.position + new Vector2(object1.CollisionBoxRightBottom.X, object1.CollisionBoxRightBottom.Y) + ((new Vector2(-1f, -1f)) * 0));
+                o1CollisionBoxLeftTop = (object1.position + object1.CollisionBoxLeftTop);
+                o1CollisionBoxRightTop = (object1.position + new Vector2(object1.CollisionBoxRightBottom.X, object1.CollisionBoxLeftTop.Y));
+                o1CollisionBoxLeftBottom = (object1.position+ new Vector2(object1.CollisionBoxLeftTop.X, object1.CollisionBoxRightBottom.Y));
+                o1CollisionBoxRightBottom = (object1.position + object1.CollisionBoxRightBottom);
             }
             // A soldier looks from one point on whichever side faces object2: (70, 54) if object2
             // is to its right, otherwise (30, 54). All four tests therefore check the same line.
@@ -42,7 +42,6 @@ namespace garmenex
             // false.
             if (object1 is Soldier)
             {
-                Soldier zom = (Soldier)object1;
                 bool ifRight = object1.position.X < object2.position.X ;
                 o1CollisionBoxLeftTop = (object1.position + new Vector2(ifRight ? 70 : 30, 54));
                 o1CollisionBoxRightTop = (object1.position + new Vector2(ifRight? 70 : 30, 54) );
@@ -178,7 +177,7 @@ namespace garmenex
         {
             List<Vector2> way = new List<Vector2>();
             List<Node> line = new List<Node>();
-            Node currentNode = new Node();
+            Node currentNode;
             Node startNode = null;
             Node endNode = null;
             GameObject temp = new GameObject();
@@ -195,14 +194,14 @@ namespace garmenex
                 float tempDist1 = (n.position - (start.position + start.GetCollisionBoxCenter())).Length();
                 if (tempDist1 < minDist1 && NoSegmentCollision(temp, start))
                 {
-                    minDist1 = (n.position - (start.position + start.GetCollisionBoxCenter())).Length();
+                    minDist1 = tempDist1;
                     startNode = n;
                 }
 
                 float tempDist2 = (n.position - (end.position + end.GetCollisionBoxCenter())).Length();
                 if (tempDist2 < minDist2 && NoSegmentCollision(temp, end))
                 {
-                    minDist2 = (n.position - (end.position + end.GetCollisionBoxCenter())).Length();
+                    minDist2 = tempDist2;
                     endNode = n;
                 }
             }
@@ -230,7 +229,7 @@ namespace garmenex
                         // distance records the length along the search tree but never affects the
                         // order. The route therefore has the fewest nodes, not the shortest
                         // length.
-                        n.distance = currentNode.distance + (float)(n.position - currentNode.position).Length();
+                        n.distance = currentNode.distance + (n.position - currentNode.position).Length();
                         n.parent = currentNode;
                         line.Add(n);
                     }
