@@ -66,14 +66,12 @@ namespace garmenex
         {
 
             Vector2 movementDirection = Vector2.Zero;
-            Vector2 toAttackDirection = Vector2.Zero;
             float objectDistance = 3500;
             foreach (Soldier soldier in TheGame.instance.soldiers)
             {
                 Vector2 objectDistanceVector = this.position - soldier.position;
                 if (objectDistanceVector.Length() < objectDistance)
                 {
-                    Vector2 soldierCenter = soldier.position;
                     objectDistance = (this.position - soldier.position).Length();
                     objectToAttack = soldier;
                 }
@@ -84,7 +82,6 @@ namespace garmenex
                 Vector2 objectDistanceVector = this.position - civil.position;
                 if (objectDistanceVector.Length() < objectDistance)
                 {
-                    Vector2 soldierCenter = civil.position;
                     objectDistance = (this.position - civil.position).Length();
                     objectToAttack = civil;
                 }
@@ -257,7 +254,7 @@ namespace garmenex
                 movementSpeedMax = 150f;
                 if(movementSpeed > movementSpeedMax)
                 {
-                    movementSpeed = 150f;
+                    movementSpeed = movementSpeedMax;
                 }
             }
 

@@ -37,10 +37,10 @@ namespace garmenex
 
         List<Vector2> toVisitList = new List<Vector2>();
 
-        public Zombie(string gameObject, int number)
+        public Zombie(string kind, int number)
         {
             textureNumber = number;
-            zombieKind = gameObject;
+            zombieKind = kind;
             hpLeft = 5;
             hpMax = 5;
             hpBar = new HpBar(this); 
@@ -59,14 +59,12 @@ namespace garmenex
         public Vector2 ToAttackMove(float gameTime)
         {
             Vector2 movementDirection = Vector2.Zero;
-            Vector2 toAttackDirection = Vector2.Zero;
             float objectDistance = 3500;
             foreach (Soldier soldier in TheGame.instance.soldiers)
             {
                 Vector2 objectDistanceVector = this.position - soldier.position;
                 if (objectDistanceVector.Length() < objectDistance)
                 {
-                    Vector2 soldierCenter = soldier.position + soldier.GetCollisionBoxCenter();
                     objectDistance = (this.position - soldier.position).Length();
                     objectToAttack = soldier;
                 }
@@ -77,7 +75,6 @@ namespace garmenex
                 Vector2 objectDistanceVector = this.position - civil.position;
                 if (objectDistanceVector.Length() < objectDistance)
                 {
-                    Vector2 soldierCenter = civil.position + civil.GetCollisionBoxCenter();
                     objectDistance = (this.position - civil.position).Length();
                     objectToAttack = civil;
                 }
@@ -96,10 +93,7 @@ namespace garmenex
 
         public Vector2 ToPlayerMove(float gameTime)
         {
-            Vector2 movementDirection = Vector2.Zero;
-            movementDirection = FindMovement(TheGame.instance.player, gameTime);
-
-            return movementDirection;
+            return FindMovement(TheGame.instance.player, gameTime);
         }
 
         public Vector2 FindMovement(GameObject target, float gameTime)
