@@ -77,7 +77,7 @@ namespace garmenex
                 {
                     // Speed scales movementSpeedMax by remaining health, e.g. 6 of 8 hp turns 100
                     // into 75, however many hits came before. Regenerate recomputes it the same way.
-                    movementSpeed = movementSpeedMax * (float)hpLeft / (float)hpMax;
+                    movementSpeed = movementSpeedMax * hpLeft / hpMax;
                     
                     wasHit = false;
                     Blood blood = new Blood();
@@ -147,17 +147,15 @@ namespace garmenex
                             newDirection.Normalize();
                         }
 
-                        // When already overlapping, the move is bent away from the other
-                        // character.
-                        Vector2 pushDirection = newDirection;
-
                         float directionLength = direction.Length();
 
                         if (direction != Vector2.Zero)
                         {
                             direction.Normalize();
                         }
-                        direction = direction + pushDirection;
+                        // When already overlapping, the move is bent away from the other
+                        // character.
+                        direction = direction + newDirection;
                         if (direction != Vector2.Zero)
                         {
                             direction.Normalize();
@@ -196,15 +194,15 @@ namespace garmenex
                 }
             }
             // Turrets block movement like buildings.
-            foreach (Turret building in TheGame.instance.turrets)
+            foreach (Turret turret in TheGame.instance.turrets)
             {
                 Vector2 newPosition = position + new Vector2(direction.X * movementSpeed, 0);
-                if (DoesCollideWithBuilding(newPosition, building))
+                if (DoesCollideWithBuilding(newPosition, turret))
                 {
                     isAbleX = false;
                 }
                 newPosition = position + new Vector2(0, direction.Y * movementSpeed);
-                if (DoesCollideWithBuilding(newPosition, building))
+                if (DoesCollideWithBuilding(newPosition, turret))
                 {
                     isAbleY = false;
                 }

@@ -45,18 +45,18 @@ namespace garmenex
             {
                 // A turret bullet starts 22 pixels along the aim from the point (20,20) offset
                 // from its position.
-                Vector2 positionSub = new Vector2(20, 20);
-                Vector2 position = new Vector2(this.position.X, this.position.Y) + positionSub;
-                Vector2 direction = zombiePosition - position;
+                Vector2 eyeOffset = new Vector2(20, 20);
+                Vector2 eye = position + eyeOffset;
+                Vector2 direction = zombiePosition - eye;
                 direction.Normalize();
-                bullet = new Bullet(position + direction * 22);
+                bullet = new Bullet(eye + direction * 22);
             }
             if (this is Soldier)
             {
                 // A soldier's muzzle side depends on facing. Any other type leaves the bullet at
                 // (0,0).
-                Vector2 subVector = new Vector2(isTurnedRight ? 30 : 70, 56);
-                bullet = new Bullet(new Vector2(this.position.X, this.position.Y) + subVector);
+                Vector2 muzzleOffset = new Vector2(isTurnedRight ? 30 : 70, 56);
+                bullet = new Bullet(position + muzzleOffset);
             }
 
 

@@ -20,7 +20,7 @@ namespace garmenex
         public int actualShootTexture = 3;
         public int textureNumber = 1;
         Texture2D exclamationMark = TheGame.instance.Content.Load<Texture2D>("Soldier/Soldier1/!!");
-        Color exclamationMarkColor = new Color(255, 255, 255);
+        Color exclamationMarkColor = Color.White;
 
         public Soldier()
         {
@@ -43,7 +43,7 @@ namespace garmenex
                 direction = toVisitList[currentToGo] - position;
                 if (direction.Length() < 2)
                 {
-                    if (currentToGo != toVisitList.Count() - 1)
+                    if (currentToGo != toVisitList.Count - 1)
                     {
                         currentToGo++;
                     }
