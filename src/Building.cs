@@ -29,139 +29,139 @@ namespace garmenex
         /// </summary>
         public void SetCollisionBox()
         {
-            if (this.texturePath.ToString() == "Buildings/TileEmpty")
+            if (this.texturePath == "Buildings/TileEmpty")
             {
                 CollisionBoxLeftTop = new Vector2(0, 0) * 2;
                 // An empty tile still gets a full 40 by 40 box from its origin, even though Draw
                 // hides it outside the editor.
                 CollisionBoxRightBottom = new Vector2(20, 20) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_01")
+            if (this.texturePath == "Buildings/Building_02_01")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_02")
+            if (this.texturePath == "Buildings/Building_02_02")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_03")
+            if (this.texturePath == "Buildings/Building_02_03")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_04")
+            if (this.texturePath == "Buildings/Building_02_04")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_05")
+            if (this.texturePath == "Buildings/Building_02_05")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_06")
+            if (this.texturePath == "Buildings/Building_02_06")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_07")
+            if (this.texturePath == "Buildings/Building_02_07")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_08")
+            if (this.texturePath == "Buildings/Building_02_08")
             {
                 CollisionBoxLeftTop = new Vector2(9, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_09")
+            if (this.texturePath == "Buildings/Building_02_09")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_10")
+            if (this.texturePath == "Buildings/Building_02_10")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_11")
+            if (this.texturePath == "Buildings/Building_02_11")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_12")
+            if (this.texturePath == "Buildings/Building_02_12")
             {
                 CollisionBoxLeftTop = new Vector2(7, 27) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_13")
+            if (this.texturePath == "Buildings/Building_02_13")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_14")
+            if (this.texturePath == "Buildings/Building_02_14")
             {
                 CollisionBoxLeftTop = new Vector2(7, 27) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_15")
+            if (this.texturePath == "Buildings/Building_02_15")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_16")
+            if (this.texturePath == "Buildings/Building_02_16")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_17")
+            if (this.texturePath == "Buildings/Building_02_17")
             {
                 CollisionBoxLeftTop = new Vector2(11, 27) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_18")
+            if (this.texturePath == "Buildings/Building_02_18")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_19")
+            if (this.texturePath == "Buildings/Building_02_19")
             {
                 CollisionBoxLeftTop = new Vector2(7, 24) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_20")
+            if (this.texturePath == "Buildings/Building_02_20")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_21")
+            if (this.texturePath == "Buildings/Building_02_21")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_22")
+            if (this.texturePath == "Buildings/Building_02_22")
             {
                 CollisionBoxLeftTop = new Vector2(3, 34) * 2;
                 CollisionBoxRightBottom = new Vector2(75, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_23")
+            if (this.texturePath == "Buildings/Building_02_23")
             {
                 CollisionBoxLeftTop = new Vector2(0, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_24")
+            if (this.texturePath == "Buildings/Building_02_24")
             {
                 CollisionBoxLeftTop = new Vector2(7, 37) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_25")
+            if (this.texturePath == "Buildings/Building_02_25")
             {
                 CollisionBoxLeftTop = new Vector2(3, 34) * 2;
                 CollisionBoxRightBottom = new Vector2(75, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Building_02_26")
+            if (this.texturePath == "Buildings/Building_02_26")
             {
                 CollisionBoxLeftTop = new Vector2(3, 34) * 2;
                 CollisionBoxRightBottom = new Vector2(75, 115) * 2;
@@ -169,77 +169,77 @@ namespace garmenex
             // Destroyed sprites carry their own values and do not always match the intact sprite
             // with the same number. Destr_Building_02_08 uses (7, 32)-(70, 115), while
             // Building_02_08 uses (9, 32)-(72, 118). Changing one list leaves the other alone.
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_01")
+            if (this.texturePath == "Buildings/Destr_Building_02_01")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_02")
+            if (this.texturePath == "Buildings/Destr_Building_02_02")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_03")
+            if (this.texturePath == "Buildings/Destr_Building_02_03")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_04")
+            if (this.texturePath == "Buildings/Destr_Building_02_04")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_05")
+            if (this.texturePath == "Buildings/Destr_Building_02_05")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_06")
+            if (this.texturePath == "Buildings/Destr_Building_02_06")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_07")
+            if (this.texturePath == "Buildings/Destr_Building_02_07")
             {
                 CollisionBoxLeftTop = new Vector2(3, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(72, 118) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_08")
+            if (this.texturePath == "Buildings/Destr_Building_02_08")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_09")
+            if (this.texturePath == "Buildings/Destr_Building_02_09")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_10")
+            if (this.texturePath == "Buildings/Destr_Building_02_10")
             {
                 CollisionBoxLeftTop = new Vector2(11, 27) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_11")
+            if (this.texturePath == "Buildings/Destr_Building_02_11")
             {
                 CollisionBoxLeftTop = new Vector2(7, 24) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_12")
+            if (this.texturePath == "Buildings/Destr_Building_02_12")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_13")
+            if (this.texturePath == "Buildings/Destr_Building_02_13")
             {
                 CollisionBoxLeftTop = new Vector2(7, 32) * 2;
                 CollisionBoxRightBottom = new Vector2(70, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_14")
+            if (this.texturePath == "Buildings/Destr_Building_02_14")
             {
                 CollisionBoxLeftTop = new Vector2(3, 34) * 2;
                 CollisionBoxRightBottom = new Vector2(75, 115) * 2;
             }
-            if (this.texturePath.ToString() == "Buildings/Destr_Building_02_15")
+            if (this.texturePath == "Buildings/Destr_Building_02_15")
             {
                 CollisionBoxLeftTop = new Vector2(3, 34) * 2;
                 CollisionBoxRightBottom = new Vector2(75, 115) * 2;
