@@ -7,9 +7,10 @@ using Xunit;
 namespace garmenex.Tests
 {
     /// <summary>
-    /// One test a job of the game, played through TheGame.UpdateLevel as the game loop calls it.
+    /// One test for each thing the game does, played through TheGame.UpdateLevel as the game
+    /// loop calls it.
     /// </summary>
-    public class JobTests
+    public class GameplayTests
     {
         [Fact]
         public void StartBuildsTheLevelAndDrawsIt()
