@@ -107,7 +107,7 @@ namespace garmenex
                         if (distance < maxDistance && distance < closest/2)
                         {
                             zombieToAttack = zombie;
-                            closest = (position - zombie.position).Length();
+                            closest = distance;
                             targetFeet = !isLooking;
                         }
                     }

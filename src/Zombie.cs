@@ -18,7 +18,7 @@ namespace garmenex
         bool isMovingToPlayer;
         GameObject objectWayFoundTo;
         private int timeTexture;
-        public int textureNumber; //the nth zombie generated
+        public int textureNumber; //which numbered sprite set of its kind it wears
         private int actualTexture;
         private int timeToDie;
         /// <summary>
